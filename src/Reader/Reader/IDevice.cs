@@ -1,0 +1,9 @@
+namespace Milanix.Device
+{
+    /// <summary>
+    /// 设备
+    /// </summary>
+    public interface IDevice
+    {
+    }
+}
