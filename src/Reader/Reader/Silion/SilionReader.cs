@@ -162,12 +162,12 @@ namespace Milanix.Reader.Silion
             inventoryParams.Antennas.EnableAll();
 
             //根据反向查询出来的连接的天线号，设置天线启用状态。
-            int[] connetedAntennaArray = (int[])reader.ParamGet("ConnectedAntennas");
-            if (connetedAntennaArray.Length > 0)
+            int[] connectedAntennaArray = (int[])reader.ParamGet("ConnectedAntennas");
+            if (connectedAntennaArray.Length > 0)
             {
                 for (int i = 0; i < inventoryParams.Antennas.Count; i++)
                 {
-                    inventoryParams.Antennas[i].IsEnabled = connetedAntennaArray.Contains(inventoryParams.Antennas[i].PortNumber);
+                    inventoryParams.Antennas[i].IsEnabled = connectedAntennaArray.Contains(inventoryParams.Antennas[i].PortNumber);
                 }
             }
 
@@ -429,10 +429,10 @@ namespace Milanix.Reader.Silion
                 throw new Exception("No antenna enabled!");
             }
 
-            const int readIntevalRadio = 30;
+            const int readPlanWeight = 30;
 
             var readPlans = new List<SimpleReadPlan>();
-            readPlans.Add(new SimpleReadPlan(TagProtocol.GEN2, enableAntennas.ToArray(), readIntevalRadio));
+            readPlans.Add(new SimpleReadPlan(TagProtocol.GEN2, enableAntennas.ToArray(), readPlanWeight));
 
             if (readPlans.Count > 1)
             {
