@@ -98,7 +98,7 @@ namespace Milanix.Reader.Silion
             RfMode = 1;
             ReadTID = false;
             IsFastRead = true;
-            QuickModeType = (int)3;
+            QuickModeType = 3;
             ReadDuration = 200;
             SleepDuration = 0;
             Antennas = new List<SilionAntennaConfig>();
